@@ -1,0 +1,46 @@
+// Stand-in for the course platform's servers, which are not part of this repository: one console
+// program that serves, on loopback ports from its own App.config, what the client talks to.
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading;
+using Calvinia.Contracts.Public;
+
+namespace MoocServer
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            Start();
+            Console.WriteLine("MoocServer stand-in is running; Ctrl+C stops it.");
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Opens every service at the addresses of the appSettings and returns them for closing.
+        /// </summary>
+        public static List<ICommunicationObject> Start()
+        {
+            var fileHost = new ServiceHost(typeof(FileDataService));
+            fileHost.AddServiceEndpoint(typeof(IService), LargeMessageBinding(), Setting("FileDataServiceUrl"));
+            fileHost.Open();
+            Console.WriteLine("File data service: " + Setting("FileDataServiceUrl"));
+            return new List<ICommunicationObject> { fileHost };
+        }
+
+        public static string Setting(string key)
+        {
+            return ConfigurationManager.AppSettings[key];
+        }
+
+        private static BasicHttpBinding LargeMessageBinding()
+        {
+            var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, HostNameComparisonMode = HostNameComparisonMode.Exact };
+            binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            return binding;
+        }
+    }
+}
