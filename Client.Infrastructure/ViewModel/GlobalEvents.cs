@@ -1,0 +1,13 @@
+using Client.Infrastructure.ViewModel;
+using Microsoft.Practices.Prism.Events;
+
+namespace Client.Infrastructure.GlobalEvent
+{
+    public class CourseEnteredEvent : CompositePresentationEvent<CourseViewModel>
+    {
+    }
+
+    public class CourseLeftEvent : CompositePresentationEvent<CourseViewModel>
+    {
+    }
+}
