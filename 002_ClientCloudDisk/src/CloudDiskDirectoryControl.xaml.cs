@@ -4,6 +4,9 @@ using System.Windows.Controls;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
+using Client.Infrastructure.ServiceInterface;
+using CommonServiceLocator;
+using Model.WebApi;
 
 namespace Client.CloudDisk
 {
@@ -45,6 +48,32 @@ namespace Client.CloudDisk
                 // Blocks until the drop finishes and offers only Copy.
                 DragDrop.DoDragDrop(sd, datacopy, DragDropEffects.Copy);
 
+            }
+        }
+
+        /// <summary>
+        /// Reads the dropped text made by the file or folder control's drag and moves that item
+        /// into this control's folder.
+        /// </summary>
+        private void CloudDiskFolder_OnDrop(object sender, DragEventArgs e)
+        {
+            var target = DataContext as DirectoryViewModel;
+            var text = e.Data.GetData(DataFormats.StringFormat) as string;
+            if (target == null || text == null) return;
+
+            var dropped = DragDropContainer.FromText(text);
+            var cloudDiskBusinessService = ServiceLocator.Current.GetInstance<ICloudDiskBusinessService>();
+            if (dropped.DragDropDataType == DragDropType.FileModel)
+            {
+                var file = ServiceLocator.Current.GetInstance<DirectoryFileViewModel>();
+                file.FillWithModel((FileModel)dropped.Data);
+                cloudDiskBusinessService.MoveFileToDirectory(target, file);
+            }
+            else
+            {
+                var directory = ServiceLocator.Current.GetInstance<DirectoryViewModel>();
+                directory.FillWithModel((DirectoryModel)dropped.Data);
+                cloudDiskBusinessService.MoveDirectoryToAnotherDirectory(directory, target);
             }
         }
     }

@@ -1,7 +1,8 @@
 using System.Windows;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Client.Infrastructure;
 using Client.CloudDisk.Interface;
 using Client.CloudDisk.Service;

@@ -20,5 +20,13 @@ namespace Client.CloudDisk
             InitializeComponent();
             DataContext = cloudDiskPanelViewModel;
         }
+
+        /// <summary>
+        /// Loads the user's root folder when the panel is shown.
+        /// </summary>
+        private void CloudDiskPanel_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            ((CloudDiskPanelViewModel)DataContext).LoadedCommand.Execute(null);
+        }
     }
 }

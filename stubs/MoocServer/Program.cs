@@ -6,6 +6,7 @@ using System.Configuration;
 using System.ServiceModel;
 using System.Threading;
 using Calvinia.Contracts.Public;
+using Client.Infrastructure.MoocFileServiceReference;
 
 namespace MoocServer
 {
@@ -21,13 +22,25 @@ namespace MoocServer
         /// <summary>
         /// Opens every service at the addresses of the appSettings and returns them for closing.
         /// </summary>
-        public static List<ICommunicationObject> Start()
+        public static List<IDisposable> Start()
         {
+            var store = new Store();
             var fileHost = new ServiceHost(typeof(FileDataService));
             fileHost.AddServiceEndpoint(typeof(IService), LargeMessageBinding(), Setting("FileDataServiceUrl"));
             fileHost.Open();
-            Console.WriteLine("File data service: " + Setting("FileDataServiceUrl"));
-            return new List<ICommunicationObject> { fileHost };
+            var conversionHost = new ServiceHost(new FileConversionService(store));
+            conversionHost.AddServiceEndpoint(typeof(IMoocFileService), LargeMessageBinding(), Setting("FileConversionServiceUrl"));
+            conversionHost.Open();
+
+            var webServer = new WebServer(Setting("WebServerPrefix"));
+            CloudDiskApi.Register(webServer, store, new Uri(Setting("UpdateServiceUrl")).AbsolutePath,
+                new Uri(Setting("DownloadFilesServiceUrl")).AbsolutePath);
+            webServer.Start();
+            foreach (var key in new[] { "FileDataServiceUrl", "FileConversionServiceUrl", "WebServerPrefix" })
+            {
+                Console.WriteLine(key + ": " + Setting(key));
+            }
+            return new List<IDisposable> { fileHost, conversionHost, webServer };
         }
 
         public static string Setting(string key)

@@ -3,7 +3,6 @@ using Client.CloudDiskControl.Log;
 using Client.Infrastructure.MoocFileServiceReference;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
-using Microsoft.Practices.Unity;
 using Model.WebApi;
 using Newtonsoft.Json;
 using System;
