@@ -2,7 +2,7 @@ namespace Client.CourseTabs.Announcement
 {
     using System.Windows.Controls;
 using System.Windows;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     public partial class AnnouncementControl : UserControl
     {

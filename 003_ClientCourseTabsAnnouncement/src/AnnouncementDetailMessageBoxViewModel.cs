@@ -12,7 +12,7 @@ namespace Client.CourseTabs.Announcement
     using System.Linq;
     using System.Windows;
     using Microsoft.Practices.Prism.Commands;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Model.WebApi;
     using Client.Infrastructure.ViewModel.File;
     using System;

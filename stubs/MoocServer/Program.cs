@@ -35,6 +35,7 @@ namespace MoocServer
             var webServer = new WebServer(Setting("WebServerPrefix"));
             CloudDiskApi.Register(webServer, store, new Uri(Setting("UpdateServiceUrl")).AbsolutePath,
                 new Uri(Setting("DownloadFilesServiceUrl")).AbsolutePath);
+            CourseApi.Register(webServer, store);
             webServer.Start();
             foreach (var key in new[] { "FileDataServiceUrl", "FileConversionServiceUrl", "WebServerPrefix" })
             {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Model;
 using Model.WebApi;
 
 namespace MoocServer
@@ -23,7 +24,16 @@ namespace MoocServer
             public string FolderId;
         }
 
+        private class CourseRecord
+        {
+            public string Id;
+            public string Title;
+            public Dictionary<string, string> RolesByUser;
+            public List<AnnouncementModel> Announcements = new List<AnnouncementModel>();
+        }
+
         private readonly object _sync = new object();
+        private readonly List<CourseRecord> _courses = new List<CourseRecord>();
         private readonly Dictionary<string, string> _usersByToken = new Dictionary<string, string>();
         private readonly List<FolderRecord> _folders = new List<FolderRecord>();
         private readonly List<FileRecord> _files = new List<FileRecord>();
@@ -31,7 +41,8 @@ namespace MoocServer
 
         /// <summary>
         /// Seeds two users, known by the tokens "token-teacher" and "token-student", each with a
-        /// root folder; the teacher's holds a folder and a file.
+        /// root folder (the teacher's holds a folder and a file), and two courses: in 软件工程 (c1)
+        /// they are teacher and student, in 数据结构 (c2) teacher and assistant.
         /// </summary>
         public Store()
         {
@@ -43,6 +54,89 @@ namespace MoocServer
             }
             AddFolder("root-teacher", "课件");
             AddFile("root-teacher", new JsonFilePostModel { Name = "教学大纲.pdf", TypeOrg = "pdf", SizeOrg = 1024, UrlOrg = "syllabus.pdf" });
+            _courses.Add(new CourseRecord
+            {
+                Id = "c1",
+                Title = "软件工程",
+                RolesByUser = new Dictionary<string, string> { { "teacher", "teacher" }, { "student", "student" } }
+            });
+            _courses.Add(new CourseRecord
+            {
+                Id = "c2",
+                Title = "数据结构",
+                RolesByUser = new Dictionary<string, string> { { "teacher", "teacher" }, { "student", "assistant" } }
+            });
+            AddAnnouncement("c1", new JsonAnouncementSubmitionModel { Title = "开课通知", Content = "第一次课在周一。", Attachids = string.Empty });
+        }
+
+        public List<CourseModel> CoursesOf(string user)
+        {
+            lock (_sync)
+            {
+                return _courses.Where(c => c.RolesByUser.ContainsKey(user))
+                    .Select(c => new CourseModel { Id = c.Id, Title = c.Title, UserRole = c.RolesByUser[user] }).ToList();
+            }
+        }
+
+        private CourseRecord CourseOf(string courseId)
+        {
+            var course = _courses.FirstOrDefault(c => c.Id == courseId);
+            if (course == null) throw new KeyNotFoundException(courseId);
+            return course;
+        }
+
+        private AnnouncementModel AnnouncementOf(string courseId, string announcementId)
+        {
+            var announcement = CourseOf(courseId).Announcements.FirstOrDefault(a => a.Id == announcementId);
+            if (announcement == null) throw new KeyNotFoundException(announcementId);
+            return announcement;
+        }
+
+        public List<AnnouncementModel> Announcements(string courseId)
+        {
+            lock (_sync)
+            {
+                return CourseOf(courseId).Announcements.ToList();
+            }
+        }
+
+        public void AddAnnouncement(string courseId, JsonAnouncementSubmitionModel submition)
+        {
+            lock (_sync)
+            {
+                var announcement = new AnnouncementModel { Id = NewId("ann"), PublishTime = DateTime.Now.ToString("yyyyMMddHHmmss") };
+                Fill(announcement, submition);
+                CourseOf(courseId).Announcements.Add(announcement);
+            }
+        }
+
+        public void ModifyAnnouncement(string courseId, string announcementId, JsonAnouncementSubmitionModel submition)
+        {
+            lock (_sync)
+            {
+                Fill(AnnouncementOf(courseId, announcementId), submition);
+            }
+        }
+
+        public void DeleteAnnouncement(string courseId, string announcementId)
+        {
+            lock (_sync)
+            {
+                CourseOf(courseId).Announcements.Remove(AnnouncementOf(courseId, announcementId));
+            }
+        }
+
+        /// <summary>
+        /// Attachids "4,9" become two attachments, of the files 4 and 9.
+        /// </summary>
+        private void Fill(AnnouncementModel announcement, JsonAnouncementSubmitionModel submition)
+        {
+            announcement.Title = submition.Title;
+            announcement.Content = submition.Content;
+            announcement.Attachments = (submition.Attachids ?? string.Empty)
+                .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(id => new AttachmentModel { Fileid = FileOf(id).Model.Id }).ToList();
+            announcement.Numberofattachments = announcement.Attachments.Count;
         }
 
         private string NewId(string prefix)

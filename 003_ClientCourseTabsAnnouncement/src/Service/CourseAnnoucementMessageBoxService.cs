@@ -5,7 +5,8 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
+using PublishLogger = Client.CloudDiskControl.Log;
 using System.Threading.Tasks;
 
 namespace Client.CourseTabs.Announcement.Service

@@ -75,7 +75,7 @@ namespace Client.CourseTabs.Announcement.Service
         }
 
         //修改公告
-        public async Task Put(JsonAnouncementSubmitionModel submitionModel, string courseid, string announceid)
+        public async Task Put(JsonAnouncementSubmitionModel submitionModel, string announceid, string courseid)
         {
             var httpClient = _clientTokenService.GetHttpClient();
             var address = new Uri(_hostConfigurationService.MoocWebApiBase);
