@@ -36,6 +36,7 @@ namespace MoocServer
             CloudDiskApi.Register(webServer, store, new Uri(Setting("UpdateServiceUrl")).AbsolutePath,
                 new Uri(Setting("DownloadFilesServiceUrl")).AbsolutePath);
             CourseApi.Register(webServer, store);
+            new MoocHub(store).Register(webServer, new Uri(Setting("MoocHubUrl")).AbsolutePath.TrimEnd('/') + "/signalr");
             webServer.Start();
             foreach (var key in new[] { "FileDataServiceUrl", "FileConversionServiceUrl", "WebServerPrefix" })
             {
