@@ -45,6 +45,21 @@ namespace Client.Tests
             }
         }
 
+        /// <summary>
+        /// The course's online users once the hub has them as expected, or after five seconds;
+        /// the agent does not wait for its reports.
+        /// </summary>
+        private static async Task<string[]> OnlineUsers(OnlineServiceAgent agent, string courseid, int expected)
+        {
+            var users = (await agent.GetCouresOnlineUsers(courseid)).ToArray();
+            for (var tries = 0; tries < 50 && users.Length != expected; tries++)
+            {
+                await Task.Delay(100);
+                users = (await agent.GetCouresOnlineUsers(courseid)).ToArray();
+            }
+            return users;
+        }
+
         [Fact]
         public async Task EnteringAndLeavingACourseIsReportedToTheHub()
         {
@@ -54,12 +69,10 @@ namespace Client.Tests
             var course = new CourseViewModel { Model = new CourseModel { Id = "online-c1" } };
 
             eventAggregator.GetEvent<CourseEnteredEvent>().Publish(course);
-            await Task.Delay(500);
-            Assert.Equal(new[] { "teacher" }, await agent.GetCouresOnlineUsers("online-c1"));
+            Assert.Equal(new[] { "teacher" }, await OnlineUsers(agent, "online-c1", 1));
 
             eventAggregator.GetEvent<CourseLeftEvent>().Publish(course);
-            await Task.Delay(500);
-            Assert.Empty(await agent.GetCouresOnlineUsers("online-c1"));
+            Assert.Empty(await OnlineUsers(agent, "online-c1", 0));
         }
 
         [Fact]
