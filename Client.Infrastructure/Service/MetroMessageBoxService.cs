@@ -64,15 +64,18 @@ namespace Client.Infrastructure
             Action<FileModel> attachmentUploadedCallBack, BaseMetroDialog hostDialog)
         {
             var path = PickFile();
-            if (path != null && !FileUploader.IsSupported(path, supportedFileTypeAndSize))
+            if (path != null)
             {
-                await ShowTextMessage(requirementText);
-            }
-            else if (path != null)
-            {
-                var file = await Task.Run(() => FileUploader.UploadFile(path));
-                var attachmentWebApiService = ServiceLocator.Current.GetInstance<IAttachmentWebApiService>();
-                attachmentUploadedCallBack(await attachmentWebApiService.AddAttachmentFile(file));
+                if (!FileUploader.IsSupported(path, supportedFileTypeAndSize))
+                {
+                    await ShowTextMessage(requirementText);
+                }
+                else
+                {
+                    var file = await Task.Run(() => FileUploader.UploadFile(path));
+                    var attachmentWebApiService = ServiceLocator.Current.GetInstance<IAttachmentWebApiService>();
+                    attachmentUploadedCallBack(await attachmentWebApiService.AddAttachmentFile(file));
+                }
             }
             await DialogManager.ShowMetroDialogAsync(MainWindow, hostDialog);
         }

@@ -100,9 +100,9 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task TheUploadServiceAddsAFileThatTheDownloadFilesServiceLists()
+        public void TheUploadServiceAddsAFileThatTheDownloadFilesServiceLists()
         {
-            var folder = await NewFolder();
+            var folder = NewFolder().Result;
 
             var fileId = _webApi.AddFileToDirectoryFunc(new JsonFilePostModel { Name = "b.pdf", TypeOrg = "pdf", SizeOrg = 4, UrlOrg = "b.pdf" }, folder);
 
