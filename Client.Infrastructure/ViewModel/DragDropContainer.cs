@@ -4,12 +4,6 @@ using Newtonsoft.Json.Linq;
 
 namespace Client.Infrastructure.ViewModel
 {
-    public enum DragDropType
-    {
-        FileModel,
-        DirModel
-    }
-
     /// <summary>
     /// What a cloud disk item carries while it is dragged: its model and which kind it is, passed
     /// between controls as JSON text.

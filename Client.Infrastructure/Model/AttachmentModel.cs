@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class AttachmentModel
+    {
+        public string Fileid { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model.WebApi
+{
+    public class JsonPostDirectoryModel
+    {
+        public string Title { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Infrastructure.ServiceInterface
+{
+    public interface IClientReportingService
+    {
+        void ReportError(string message);
+    }
+}

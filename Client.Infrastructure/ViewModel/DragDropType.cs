@@ -1,0 +1,8 @@
+namespace Client.Infrastructure.ViewModel
+{
+    public enum DragDropType
+    {
+        FileModel,
+        DirModel
+    }
+}

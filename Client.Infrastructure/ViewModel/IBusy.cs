@@ -1,0 +1,7 @@
+namespace Client.Infrastructure.ViewModelInterface
+{
+    public interface IBusy
+    {
+        bool IsBusy { get; }
+    }
+}
