@@ -41,8 +41,8 @@ namespace Client.CloudDisk
                 // DragDropDataType.
                 string datacopy = dragData.ToText();
 
-                // DoDragDrop blocks until the drop ends, and only Copy is offered, so the source
-                // file is never moved.
+                // DoDragDrop blocks until the drop ends. Only Copy is offered as the effect, but a
+                // drop on a folder moves the file into that folder on the server.
                 DragDrop.DoDragDrop(sd, datacopy, DragDropEffects.Copy);
 
             }
