@@ -1,10 +1,9 @@
-using Client.CloudDiskControl.Log;
 using Client.Infrastructure.ServiceInterface;
 
 namespace Client.Infrastructure.Service
 {
     /// <summary>
-    /// Tells the user that something failed, and logs it.
+    /// Tells the user that something failed; the caller logs it.
     /// </summary>
     public class ClientReportingService : IClientReportingService
     {
@@ -17,7 +16,6 @@ namespace Client.Infrastructure.Service
 
         public void ReportError(string message)
         {
-            LogCls.WriteLog(LogCls.LogPath, "<ClientReportingService.ReportError>__________" + message);
             _metroMessageBoxService.ShowTextMessage(message);
         }
     }
