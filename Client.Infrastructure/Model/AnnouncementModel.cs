@@ -12,7 +12,15 @@ namespace Model
         /// "yyyyMMddHHmmss"
         /// </summary>
         public string PublishTime { get; set; }
-        public int Numberofattachments { get; set; }
+
+        /// <summary>
+        /// The count of Attachments, 0 when there are none.
+        /// </summary>
+        public int Numberofattachments
+        {
+            get { return Attachments == null ? 0 : Attachments.Count; }
+        }
+
         public List<AttachmentModel> Attachments { get; set; }
     }
 }

@@ -136,7 +136,6 @@ namespace MoocServer
             announcement.Attachments = (submition.Attachids ?? string.Empty)
                 .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(id => new AttachmentModel { Fileid = FileOf(id).Model.Id }).ToList();
-            announcement.Numberofattachments = announcement.Attachments.Count;
         }
 
         private string NewId(string prefix)

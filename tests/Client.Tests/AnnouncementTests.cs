@@ -121,6 +121,25 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void CancelEditBringsBackTheTitleAndTheAttachments()
+        {
+            var dialog = new AnnouncementDetailMessageBoxViewModel(_courseCenter, _announcements, null) { IsNew = false, IsUiEditMode = true };
+            var row = new AnnouncementViewModel(_announcements, null, null, _courseCenter);
+            row.FillWithModel(new AnnouncementModel
+            {
+                Title = "t",
+                Attachments = new List<AttachmentModel> { new AttachmentModel { Fileid = "4" }, new AttachmentModel { Fileid = "9" } }
+            });
+            dialog.CurrentAnnouncement = row;
+            row.Model.Title = "changed";
+
+            dialog.CancelEdit();
+
+            Assert.Equal("t", row.Model.Title);
+            Assert.Equal("2个附件", row.AttachmentString);
+        }
+
+        [Fact]
         public async Task AFailingChangeIsReportedAndUpdatesNothing()
         {
             var gone = new AnnouncementViewModel(_announcements, null, null, _courseCenter);
