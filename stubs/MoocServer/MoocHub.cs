@@ -12,9 +12,15 @@ namespace MoocServer
 {
     public class MoocHub
     {
+        /// <summary>
+        /// Seconds after which a connection that has not polled is dropped, as its negotiate answer says.
+        /// </summary>
+        private const double DisconnectTimeout = 30.0;
+
         private class Connection
         {
             public string User;
+            public DateTime LastPoll = DateTime.UtcNow;
             public readonly HashSet<string> Courses = new HashSet<string>();
         }
 
@@ -39,7 +45,7 @@ namespace MoocServer
                 ConnectionToken = Guid.NewGuid().ToString("N"),
                 ConnectionId = Guid.NewGuid().ToString("N"),
                 KeepAliveTimeout = 20.0,
-                DisconnectTimeout = 30.0,
+                DisconnectTimeout = DisconnectTimeout,
                 ConnectionTimeout = 110.0,
                 TryWebSockets = false,
                 ProtocolVersion = call.Query("clientProtocol"),
@@ -59,6 +65,14 @@ namespace MoocServer
             server.Route("GET", path + "/start", call => new { Response = "started" });
             server.Route("POST", path + "/poll", call =>
             {
+                lock (_sync)
+                {
+                    Connection connection;
+                    if (_connections.TryGetValue(call.Query("connectionToken"), out connection))
+                    {
+                        connection.LastPoll = DateTime.UtcNow;
+                    }
+                }
                 Thread.Sleep(2000);
                 return new { C = "s-0,0", M = new object[0] };
             });
@@ -83,6 +97,10 @@ namespace MoocServer
         {
             lock (_sync)
             {
+                foreach (var timedOut in _connections.Where(c => (DateTime.UtcNow - c.Value.LastPoll).TotalSeconds > DisconnectTimeout).ToList())
+                {
+                    _connections.Remove(timedOut.Key);
+                }
                 var connection = _connections[connectionToken];
                 switch (method)
                 {
