@@ -9,7 +9,7 @@ namespace Calvinia.Contracts.Class
 
         /// <summary>
         /// Opens a new channel factory for each call, runs the call and closes the factory before
-        /// returning the result.
+        /// returning the result; a call that throws aborts the factory.
         /// </summary>
         private TReturn UseService<TReturn>(Func<IService, TReturn> func)
         {
@@ -17,7 +17,16 @@ namespace Calvinia.Contracts.Class
             {
                 var cf = new ChannelFactory<IService>(serverLink);
                 var t = cf.CreateChannel();
-                TReturn rst = func.Invoke(t);
+                TReturn rst;
+                try
+                {
+                    rst = func.Invoke(t);
+                }
+                catch
+                {
+                    cf.Abort();
+                    throw;
+                }
                 try
                 {
                     // A failed close falls back to Abort so the factory is not left half-open and
@@ -38,21 +47,31 @@ namespace Calvinia.Contracts.Class
         }
 
         /// <summary>
-        /// Same as the generic form but with no result; here it is the channel, not the factory,
-        /// that gets closed, or aborted if closing fails.
+        /// Same as the generic form but with no result; here the channel is closed and then the
+        /// factory, and both are aborted if closing fails.
         /// </summary>
         private void UseService(Action<IService> action)
         {
             var cf = new ChannelFactory<IService>(serverLink);
             var t = cf.CreateChannel();
-            action.Invoke(t);
+            try
+            {
+                action.Invoke(t);
+            }
+            catch
+            {
+                cf.Abort();
+                throw;
+            }
             try
             {
                 ((IClientChannel)t).Close();
+                cf.Close();
             }
             catch
             {
                 ((IClientChannel)t).Abort();
+                cf.Abort();
             }
         }
 
