@@ -66,11 +66,11 @@ namespace Client.CloudDisk
         /// </summary>
         private async void Update()
         {
+            // Drops the request if an update or load is already running instead of queuing it.
+            if (IsBusy)
+                return;
             try
             {
-                // Drops the request if an update or load is already running instead of queuing it.
-                if (IsBusy)
-                    return;
                 IsBusy = true;
                 await _cloudDiskBusinessService.UpdateCurrent();
             }
@@ -82,8 +82,6 @@ namespace Client.CloudDisk
             }
             finally
             {
-                // Runs on every path, including the early return, so a second request is dropped
-                // and also clears the flag that the first one set.
                 IsBusy = false;
             }
         }
@@ -143,11 +141,10 @@ namespace Client.CloudDisk
         /// </summary>
         private void OnLoaded()
         {
+            if (IsBusy)
+                return;
             try
             {
-
-                if (IsBusy)
-                    return;
 
                 IsBusy = true;
 

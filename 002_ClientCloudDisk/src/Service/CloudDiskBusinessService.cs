@@ -435,7 +435,7 @@ namespace Client.CloudDisk.Service
                                 var sub1 = fileItem.Name.Substring(0, 11);
                                 if (IsAllDigital(sub1.Substring(0, 10)) && sub1.Substring(10, 1) == "_")
                                 {
-                                    fileItem.Name = fileItem.Name.Replace(currentLoginId, "");
+                                    fileItem.Name = fileItem.Name.Substring(11);
                                 }
                             } 
                         }
@@ -470,10 +470,9 @@ namespace Client.CloudDisk.Service
                                 //修改：不是公开文件夹中的预览地址存储的是：system-1 格式，文件名不加文件转码中标记
                                 if (fileItem.UrlPreview.Length > 30)
                                 {
-                                    // This returns from CheckTheStatus itself, not just from the
-                                    // switch, so files later in dir.Files are left unprocessed in
-                                    // this pass.
-                                    return;
+                                    // This leaves the switch for this file only; files later in
+                                    // dir.Files are still processed.
+                                    break;
                                 }
                             }
                             catch (Exception ex)

@@ -69,9 +69,8 @@ namespace Client.CloudDisk.Service
             string para = directioryidContent;
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "GetDirectorySubItems", para);
 
-            // Unlike the other calls, this one does not check the status code, so an error body is
-            // passed to the deserializer as it is.
             HttpResponseMessage httpResponse = await client.GetAsync(new Uri(uri, path));
+            httpResponse.EnsureSuccessStatusCode();
 
             string content = await httpResponse.Content.ReadAsStringAsync();
             DirectorySubItemModel directorySubItems = JsonConvert.DeserializeObject<DirectorySubItemModel>(content);
@@ -130,9 +129,10 @@ namespace Client.CloudDisk.Service
                 request.Headers.Add("folderid", directoryid);
  
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(parameter));
-                Stream dataStream = request.GetRequestStream();
-                dataStream.Write(byteArray, 0, byteArray.Length);
-                dataStream.Close();
+                using (Stream dataStream = request.GetRequestStream())
+                {
+                    dataStream.Write(byteArray, 0, byteArray.Length);
+                }
                 using (HttpWebResponse re = (HttpWebResponse)request.GetResponse())
                 {             
                     // Only the response header at index 1 is read, so the result depends on the
@@ -225,12 +225,21 @@ namespace Client.CloudDisk.Service
 
             //调用转换和复制视频服务
             string fileName = Path.GetFileName(file.UrlOrg);
-            IMoocFileService moocFileService = new MoocFileServiceClient();
-            // Conversion is started without being awaited and its task is not kept, so failures
-            // inside it never reach the caller and the caller returns before conversion ends.
+            MoocFileServiceClient moocFileService = new MoocFileServiceClient();
+            // Conversion is started without being awaited and its task is not kept, so the caller
+            // returns before conversion ends; a failure inside it is logged.
             Task.Factory.StartNew(() =>
             {
-               moocFileService.ConvertAndSaveToCloud(fileName, file.SizeOrg, "101", file.UrlOrg, fileID);
+                try
+                {
+                    moocFileService.ConvertAndSaveToCloud(fileName, file.SizeOrg, "101", file.UrlOrg, fileID);
+                    moocFileService.Close();
+                }
+                catch (Exception ex)
+                {
+                    moocFileService.Abort();
+                    LogCls.WriteLog(LogCls.LogPath, "<CloudDiskWebApiService.RunConvertAndSaveToCloud>__________" + ex.Message.ToString());
+                }
             });
 
         }
