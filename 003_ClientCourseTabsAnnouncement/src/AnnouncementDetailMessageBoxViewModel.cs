@@ -56,11 +56,12 @@ namespace Client.CourseTabs.Announcement
 
         /// <summary>
         /// The command parameter must be an AttachmentFileViewModel, or the cast throws. The add
-        /// command is not re-evaluated here.
+        /// command is re-evaluated, so it enables again below 3.
         /// </summary>
         private void OnDeleteAttachment(object obj)
         {
             this.CurrentAnnouncement.AttachmentFiles.Remove((AttachmentFileViewModel)obj);
+            this.AddAttachmentCommand.RaiseCanExecuteChanged();
         }
 
         #endregion

@@ -100,24 +100,46 @@ namespace Client.Tests
             Assert.Equal(new[] { "a.doc", "b.pdf" }, names);
         }
 
-        [Fact]
-        public void EndEditJoinsTheAttachmentIds()
+        /// <summary>
+        /// The dialog of a new announcement that holds attachments with these file ids.
+        /// </summary>
+        private AnnouncementDetailMessageBoxViewModel NewDialog(params string[] attachmentIds)
         {
             var dialog = new AnnouncementDetailMessageBoxViewModel(_courseCenter, _announcements, null) { IsUiEditMode = true, IsNew = true };
             var announcement = new AnnouncementViewModel(_announcements, null, null, _courseCenter);
             announcement.FillWithModel(new AnnouncementModel { Title = "t", Content = "c" });
-            foreach (var id in new[] { "4", "9" })
+            foreach (var id in attachmentIds)
             {
                 var file = new AnnouncementAttachmentFileViewModel();
                 file.FillWithModel(new FileModel { Id = id });
                 announcement.AttachmentFiles.Add(file);
             }
             dialog.CurrentAnnouncement = announcement;
+            return dialog;
+        }
+
+        [Fact]
+        public void EndEditJoinsTheAttachmentIds()
+        {
+            var dialog = NewDialog("4", "9");
 
             dialog.EndEdit();
 
             Assert.Equal("4,9", dialog.SubmitionModel.Attachids);
             Assert.Equal("t", dialog.SubmitionModel.Title);
+        }
+
+        [Fact]
+        public void DeletingOneOfThreeAttachmentsEnablesAddAgain()
+        {
+            var dialog = NewDialog("1", "2", "3");
+            Assert.False(dialog.AddAttachmentCommand.CanExecute(null));
+            var enabled = false;
+            dialog.AddAttachmentCommand.CanExecuteChanged += (sender, e) => enabled = dialog.AddAttachmentCommand.CanExecute(null);
+
+            dialog.DeleteCommand.Execute(dialog.CurrentAnnouncement.AttachmentFiles[0]);
+
+            Assert.True(enabled);
         }
 
         [Fact]

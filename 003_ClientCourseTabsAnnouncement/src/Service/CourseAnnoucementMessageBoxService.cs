@@ -102,23 +102,29 @@ namespace Client.CourseTabs.Announcement.Service
                           await
                               DialogManager.ShowProgressAsync((MetroWindow)Application.Current.MainWindow, "请稍后", "加载中……");
 
-                    // The list is rebuilt from scratch so repeated opening does not duplicate
-                    // entries.
-                    announcementViewModel.AttachmentFiles.Clear();
-                    // Each attachment is fetched with its own awaited request, one after another.
-                    // Three attachments mean three sequential calls, and the list order matches
-                    // Model.Attachments.
-                    foreach (var attachment in announcementViewModel.Model.Attachments)
+                    try
                     {
-                        var attachmentModel = await
-                            _attachmentWebApiService.GetAttachmentFileById(attachment.Fileid);
-                        var attachmentFile =
-                                ServiceLocator.Current.GetInstance<AnnouncementAttachmentFileViewModel>();
-                        attachmentFile.FillWithModel(attachmentModel);
-                        announcementViewModel.AttachmentFiles.Add(attachmentFile);
+                        // The list is rebuilt from scratch so repeated opening does not duplicate
+                        // entries.
+                        announcementViewModel.AttachmentFiles.Clear();
+                        // Each attachment is fetched with its own awaited request, one after another.
+                        // Three attachments mean three sequential calls, and the list order matches
+                        // Model.Attachments.
+                        foreach (var attachment in announcementViewModel.Model.Attachments)
+                        {
+                            var attachmentModel = await
+                                _attachmentWebApiService.GetAttachmentFileById(attachment.Fileid);
+                            var attachmentFile =
+                                    ServiceLocator.Current.GetInstance<AnnouncementAttachmentFileViewModel>();
+                            attachmentFile.FillWithModel(attachmentModel);
+                            announcementViewModel.AttachmentFiles.Add(attachmentFile);
 
+                        }
                     }
-                    await progress.CloseAsync();
+                    finally
+                    {
+                        await progress.CloseAsync();
+                    }
 
                 }
             }
@@ -254,7 +260,7 @@ namespace Client.CourseTabs.Announcement.Service
 
         private void WhenFailed(Exception exception)
         {
-            
+            _metroMessageBoxService.ShowTextMessage("打开通知详情时发生了错误");
         }
 
         /// <summary>
