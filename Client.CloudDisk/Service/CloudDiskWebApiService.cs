@@ -64,9 +64,7 @@ namespace Client.CloudDisk.Service
             // for the query. Nothing is sent as a body.
             var postContent = new FormUrlEncodedContent(keys);
 
-            var directioryidContent = await postContent.ReadAsStringAsync();
-
-            string para = directioryidContent;
+            var para = await postContent.ReadAsStringAsync();
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "GetDirectorySubItems", para);
 
             HttpResponseMessage httpResponse = await client.GetAsync(new Uri(uri, path));
@@ -88,9 +86,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("directoryid", parentid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var parentIDContent = await postContent.ReadAsStringAsync();
-
-            string para = parentIDContent;
+            var para = await postContent.ReadAsStringAsync();
             // The parent id goes in the query string and the new title goes in the JSON body.
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "AddDirectory", para);
 
@@ -118,7 +114,7 @@ namespace Client.CloudDisk.Service
             }
             //调用上传文件服务接口
 
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(string.Format(UpdateServiceUrl)));
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(UpdateServiceUrl));
             try
             {
                 // The timeout is 50000 ms, which is 50 seconds, for the whole request including
@@ -146,7 +142,6 @@ namespace Client.CloudDisk.Service
                 // Failures are written to the log and swallowed, so callers see only an empty
                 // result.
                 Client.CloudDiskControl.Log.LogCls.WriteLog(Client.CloudDiskControl.Log.LogCls.LogPath,  "<CloudDiskWebApiService.AddFileToDirectoryFunc>__________"+ex.Message.ToString());
-                ex.Message.ToString();
             }
             return res;
         }
@@ -184,9 +179,7 @@ namespace Client.CloudDisk.Service
                 keys.Add(new KeyValuePair<string, string>("directoryid", parentid));
                 var postContent = new FormUrlEncodedContent(keys);
 
-                var parentIDContent = await postContent.ReadAsStringAsync();
-
-                string para = parentIDContent;
+                var para = await postContent.ReadAsStringAsync();
                 var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "AddFileToDirectory", para);
 
                 string jsonString = JsonConvert.SerializeObject(file);
@@ -196,11 +189,9 @@ namespace Client.CloudDisk.Service
                             );
                 httpResponse.EnsureSuccessStatusCode();
 
-                string content = await httpResponse.Content.ReadAsStringAsync();
-
                 // The body is the raw response text. The quotes are stripped only when it contains
                 // "user", so any other id is passed on with its JSON quotes still in place.
-                string  fileID = content.ToString();
+                string fileID = await httpResponse.Content.ReadAsStringAsync();
                 if (fileID.Contains("user"))
                 {
                     fileID = fileID.Replace("\"","");
@@ -254,9 +245,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("directoryid", directoryid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var directoryidContent = await postContent.ReadAsStringAsync();
-
-            string para = directoryidContent;
+            var para = await postContent.ReadAsStringAsync();
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "DeleteDirectory", para);
             
             HttpResponseMessage httpResponse = await client.DeleteAsync(new Uri(uri, path));
@@ -273,9 +262,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("fileid", fileid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var fileidContent = await postContent.ReadAsStringAsync();
-
-            string para = fileidContent;
+            var para = await postContent.ReadAsStringAsync();
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "DeleteFile", para);
 
             HttpResponseMessage httpResponse = await client.DeleteAsync(new Uri(uri, path));
@@ -292,9 +279,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("directoryid", directoryid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var directoryidContent = await postContent.ReadAsStringAsync();
-
-            string para = directoryidContent;
+            var para = await postContent.ReadAsStringAsync();
             // Renaming uses the PutDirectory action, with the new title in the body and the
             // directory id in the query.
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "PutDirectory", para);
@@ -321,9 +306,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("targetid", targetid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var arrContent = await postContent.ReadAsStringAsync();
-
-            string para = arrContent;
+            var para = await postContent.ReadAsStringAsync();
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "MoveDirectory", para);
 
             // Both ids travel in the query string, so the PUT has no body.
@@ -343,9 +326,7 @@ namespace Client.CloudDisk.Service
             keys.Add(new KeyValuePair<string, string>("targetid", targetid));
             var postContent = new FormUrlEncodedContent(keys);
 
-            var arrContent = await postContent.ReadAsStringAsync();
-
-            string para = arrContent;
+            var para = await postContent.ReadAsStringAsync();
             var path = String.Format("{0}/{1}/?{2}", "MOOC/Directory", "MoveFileToDirectory", para);
 
             HttpResponseMessage httpResponse = await client.PutAsync(new Uri(uri, path), null);
