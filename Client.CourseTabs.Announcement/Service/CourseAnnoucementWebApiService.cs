@@ -37,21 +37,21 @@ namespace Client.CourseTabs.Announcement.Service
             {
                 new KeyValuePair<string, string>("courseid", courseid)
             };
-            var userName = await new FormUrlEncodedContent(query).ReadAsStringAsync();
+            var queryString = await new FormUrlEncodedContent(query).ReadAsStringAsync();
             // FormUrlEncodedContent percent-encodes the ids, so an id with '&' or '=' cannot split
             // into extra query keys; the trailing "/?" precedes the query.
-            var query1 = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "GetAll", userName);
+            var path = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "GetAll", queryString);
             // Resolution against the base keeps its path only if MoocWebApiBase ends with '/';
             // without it the last segment of the base is replaced by "MOOC".
-            var response = await httpClient.GetAsync(new Uri(address, query1));
+            var response = await httpClient.GetAsync(new Uri(address, path));
             // A non-success status throws HttpRequestException, so callers never receive a list
             // from an error body.
             response.EnsureSuccessStatusCode();
-            var str = await response.Content.ReadAsStringAsync();
+            var json = await response.Content.ReadAsStringAsync();
 
             // A JSON body of "null" yields null rather than an empty sequence; callers that
             // enumerate the result must check for it.
-            return JsonConvert.DeserializeObject<IEnumerable<AnnouncementModel>>(str);
+            return JsonConvert.DeserializeObject<IEnumerable<AnnouncementModel>>(json);
         }
 
         //发布公告
@@ -63,14 +63,14 @@ namespace Client.CourseTabs.Announcement.Service
             {
                 new KeyValuePair<string, string>("courseid", courseid)
             };
-            var userName = await new FormUrlEncodedContent(query).ReadAsStringAsync();
+            var queryString = await new FormUrlEncodedContent(query).ReadAsStringAsync();
             // The course id travels in the query string while the announcement itself goes as the
             // UTF-8 JSON body.
-            var query1 = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Add", userName);
+            var path = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Add", queryString);
             var jsonObj = JsonConvert.SerializeObject(submitionModel);
             var content = new StringContent(jsonObj, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync(new Uri(address, query1), content);
+            var response = await httpClient.PostAsync(new Uri(address, path), content);
             response.EnsureSuccessStatusCode();
         }
 
@@ -84,13 +84,13 @@ namespace Client.CourseTabs.Announcement.Service
                 new KeyValuePair<string, string>("courseid", courseid),
                 new KeyValuePair<string, string>("announceid", announceid),
             };
-            var userName = await new FormUrlEncodedContent(query).ReadAsStringAsync();
+            var queryString = await new FormUrlEncodedContent(query).ReadAsStringAsync();
             // Modify needs both ids in the query; the body carries only the new content.
-            var query1 = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Modify", userName);
+            var path = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Modify", queryString);
             var jsonObj = JsonConvert.SerializeObject(submitionModel);
             var content = new StringContent(jsonObj, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PutAsync(new Uri(address, query1), content);
+            var response = await httpClient.PutAsync(new Uri(address, path), content);
             response.EnsureSuccessStatusCode();
         }
 
@@ -104,9 +104,9 @@ namespace Client.CourseTabs.Announcement.Service
                 new KeyValuePair<string, string>("courseid", courseid),
                 new KeyValuePair<string, string>("announceid", announceid),
             };
-            var userName = await new FormUrlEncodedContent(query).ReadAsStringAsync();
-            var query1 = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Delete", userName);
-            var response = await httpClient.DeleteAsync(new Uri(address, query1));
+            var queryString = await new FormUrlEncodedContent(query).ReadAsStringAsync();
+            var path = string.Format("{0}/{1}/?{2}", "MOOC/CourseAnnouncement", "Delete", queryString);
+            var response = await httpClient.DeleteAsync(new Uri(address, path));
             response.EnsureSuccessStatusCode();
         }
     }
