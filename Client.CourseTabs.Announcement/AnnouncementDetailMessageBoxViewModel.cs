@@ -266,12 +266,12 @@ namespace Client.CourseTabs.Announcement
         /// Runs once per finished upload: it wraps the file for the list and rechecks the add limit
         /// so the button disables at 3.
         /// </summary>
-        private void AttachmentUploadedCallBack(FileModel obj)
+        private void AttachmentUploadedCallBack(FileModel fileModel)
         {
-            var attachMentFile = ServiceLocator.Current.GetInstance<AnnouncementAttachmentFileViewModel>();
-            attachMentFile.FillWithModel(obj);
-            attachMentFile.ParentDialog = this.HostDialog;
-            this.CurrentAnnouncement.AttachmentFiles.Add(attachMentFile);
+            var attachmentFile = ServiceLocator.Current.GetInstance<AnnouncementAttachmentFileViewModel>();
+            attachmentFile.FillWithModel(fileModel);
+            attachmentFile.ParentDialog = this.HostDialog;
+            this.CurrentAnnouncement.AttachmentFiles.Add(attachmentFile);
             this.AddAttachmentCommand.RaiseCanExecuteChanged();
         }
 

@@ -31,13 +31,13 @@ namespace Client.OnlineService
             _eventAggregator.GetEvent<CourseLeftEvent>().Subscribe(WhenCourseLeft);
         }
 
-        private  void WhenCourseEntered(Infrastructure.ViewModel.CourseViewModel obj)
+        private  void WhenCourseEntered(Infrastructure.ViewModel.CourseViewModel course)
         {
             try
             {
                 // The Invoke task is neither awaited nor observed, so this try only catches a
                 // failure thrown while starting the call, such as a proxy that cannot be obtained.
-                _clientTokenService.GetMoocHubProxy().Invoke("UserEnterCourse",obj.Model.Id);
+                _clientTokenService.GetMoocHubProxy().Invoke("UserEnterCourse",course.Model.Id);
             }
             catch (Exception)
             {
@@ -45,11 +45,11 @@ namespace Client.OnlineService
             }
              
         }
-        private void WhenCourseLeft(Infrastructure.ViewModel.CourseViewModel obj)
+        private void WhenCourseLeft(Infrastructure.ViewModel.CourseViewModel course)
         {
             // Unlike entry, nothing here catches a failure, so an exception thrown while starting
             // the call reaches whoever published the event.
-            _clientTokenService.GetMoocHubProxy().Invoke("UserLeaveCourse",obj.Model.Id);
+            _clientTokenService.GetMoocHubProxy().Invoke("UserLeaveCourse",course.Model.Id);
         }
 
         public async Task<int> GetUserOnlineTotal()

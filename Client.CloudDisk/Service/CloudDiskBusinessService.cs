@@ -393,7 +393,7 @@ namespace Client.CloudDisk.Service
         /// </summary>
         public void CheckTheStatus(DirectorySubItemModel dir)
         {
-            string str1 = string.Empty;
+            string clipboardText = string.Empty;
             foreach (FileModel fileItem in dir.Files)
             {
                 #region 去除主客户端系统禁上的文件含有，自已加的帐号前缀：帐号+_
@@ -408,12 +408,12 @@ namespace Client.CloudDisk.Service
                         // marker removed, the part before the first '|' plus "_" becomes the
                         // prefix. For example, "12345|IDPSW|x" gives "12345_". Once the prefix is
                         // set, it is reused for every later listing.
-                        str1 = System.Windows.Clipboard.GetText();
-                        if (str1.Contains("|IDPSW|"))
+                        clipboardText = System.Windows.Clipboard.GetText();
+                        if (clipboardText.Contains("|IDPSW|"))
                         {
-                            str1 = str1.Replace("|IDPSW|", "");
-                            string[] strArray = str1.Split('|');
-                            currentLoginId = strArray[0] + "_";
+                            clipboardText = clipboardText.Replace("|IDPSW|", "");
+                            string[] clipboardParts = clipboardText.Split('|');
+                            currentLoginId = clipboardParts[0] + "_";
                         }
                     }
 
@@ -432,8 +432,8 @@ namespace Client.CloudDisk.Service
                             // "0123456789_a.doc".
                             if (fileItem.Name.Length > 11)
                             {
-                                var sub1 = fileItem.Name.Substring(0, 11);
-                                if (IsAllDigital(sub1.Substring(0, 10)) && sub1.Substring(10, 1) == "_")
+                                var head = fileItem.Name.Substring(0, 11);
+                                if (IsAllDigital(head.Substring(0, 10)) && head.Substring(10, 1) == "_")
                                 {
                                     fileItem.Name = fileItem.Name.Substring(11);
                                 }
