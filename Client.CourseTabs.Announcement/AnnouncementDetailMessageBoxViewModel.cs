@@ -22,8 +22,8 @@ namespace Client.CourseTabs.Announcement
     /// that Cancel can restore it. EndEdit builds the submission, and OK posts or puts it.
     /// </summary>
     public class AnnouncementDetailMessageBoxViewModel : DialogViewModelBase, IEditableObject
-    #region Field
     {
+        #region Field
         private const string RequirementText = "上传文件要求：doc、docx、pdf，小于2M";
         private readonly ICourseCenterBusinessService _courseCenterBusinessService;
         private readonly ICourseAnnoucementBusinessService _courseAnnoucementBusinessService;
