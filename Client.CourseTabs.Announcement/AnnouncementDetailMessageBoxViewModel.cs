@@ -58,9 +58,9 @@ namespace Client.CourseTabs.Announcement
         /// The command parameter must be an AttachmentFileViewModel, or the cast throws. The add
         /// command is re-evaluated, so it enables again below 3.
         /// </summary>
-        private void OnDeleteAttachment(object obj)
+        private void OnDeleteAttachment(object attachment)
         {
-            this.CurrentAnnouncement.AttachmentFiles.Remove((AttachmentFileViewModel)obj);
+            this.CurrentAnnouncement.AttachmentFiles.Remove((AttachmentFileViewModel)attachment);
             this.AddAttachmentCommand.RaiseCanExecuteChanged();
         }
 
